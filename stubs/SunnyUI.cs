@@ -16,8 +16,31 @@ namespace Sunny.UI
     /// <summary>An edit dialog: OK and Cancel at its foot; OK closes it with DialogResult.OK after its click handlers.</summary>
     public class UIEditForm : Form
     {
-        protected Button btnOK = new Button { Text = "OK", DialogResult = DialogResult.OK };
+        protected Button btnOK = new OkButton { Text = "OK" };
         protected Button btnCancel = new Button { Text = "Cancel", DialogResult = DialogResult.Cancel };
+
+        // OK's result while its click handlers run. Mono closes a modal form as soon as its DialogResult
+        // is set, before those handlers; Windows after them, unless a handler set it back to None.
+        private DialogResult? okResult;
+
+        public new DialogResult DialogResult
+        {
+            get { return okResult ?? base.DialogResult; }
+            set { if (okResult.HasValue) okResult = value; else base.DialogResult = value; }
+        }
+
+        private class OkButton : Button
+        {
+            protected override void OnClick(System.EventArgs e)
+            {
+                var form = (UIEditForm)FindForm();
+                form.okResult = DialogResult.OK;
+                base.OnClick(e);
+                var result = form.okResult.Value;
+                form.okResult = null;
+                form.DialogResult = result;
+            }
+        }
 
         public UIEditForm()
         {
