@@ -111,6 +111,7 @@ namespace Obsalin
             catch (Exception ex)
             {
                 App.Debug(string.Format("Cfg.Save Error:  line:{0}  msg:{1}", ContinutFromLine, ex.Message), "SettingInit");
+                DialogResult = DialogResult.None;
             }
         }
 

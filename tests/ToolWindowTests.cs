@@ -21,8 +21,13 @@ namespace Obsalin.Tests
         public void OptionsOkKeepsTheSettingsForTheNextStart()
         {
             File.Delete(SessionFile);
+            var keptOpen = false;
             RunWindow("BtnOptions", dialog =>
             {
+                Field<TextBox>(dialog, "IntervalListMax").Text = "five";
+                Field<Button>(dialog, "btnOK").PerformClick();
+                keptOpen = dialog.DialogResult == DialogResult.None;
+                Field<TextBox>(dialog, "IntervalListMax").Text = "5";
                 Field<TextBox>(dialog, "IntervalDetailMin").Text = "0";
                 Field<TextBox>(dialog, "FilterUrls").Text = "spam.example;ads.example;";
                 Field<TextBox>(dialog, "Password").Text = "s3cret";
@@ -36,6 +41,7 @@ namespace Obsalin.Tests
                 Field<Button>(dialog, "btnCancel").PerformClick();
             });
 
+            Assert.True(keptOpen);
             Assert.Equal(new[] { "1", "spam.example;ads.example", "s3cret" }, shown);
             Assert.DoesNotContain("s3cret", File.ReadAllText(SessionFile));
         }
