@@ -1,3 +1,4 @@
+using Mapster;
 using Sunny.UI;
 using System;
 using System.Collections.Generic;
@@ -9,6 +10,7 @@ namespace Obsalin
     public partial class FrmAutovitRoSetting : UIEditForm
     {
         private AppSession Session;
+        private AppSettings SavedConfig;
         private bool SdhInit = false;
         private IContainer components = null;
         private UITabControl Tab1;
@@ -50,6 +52,7 @@ namespace Obsalin
         {
             InitializeComponent();
             Session = session;
+            SavedConfig = session.Config.Adapt<AppSettings>();
             TabOptions.BackColor = this.BackColor;
             TabFilters.BackColor = this.BackColor;
             App.TranslateForms.Add(this);
@@ -186,6 +189,13 @@ namespace Obsalin
                 App.Debug("FrmAutovitRoSetting.SetFilterPhoneInitial" + ex.Message, "FrmAutovitRoSetting.SetFilterPhoneInitial");
             }
             FilterPhoneInitialInfo.Text = ret + "<br>" + BaseConfig<TranslationStrings>.Current.PhoneInitial;
+        }
+
+        protected override void OnFormClosed(FormClosedEventArgs e)
+        {
+            // The handlers write into the session's settings as the user edits: a dialog closed without OK puts them back.
+            if (DialogResult != DialogResult.OK) Session.Config = SavedConfig;
+            base.OnFormClosed(e);
         }
 
         protected override void Dispose(bool disposing)
