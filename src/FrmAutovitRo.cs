@@ -351,7 +351,8 @@ namespace Obsalin
                 }
 
                 step = 22;
-                Browser.WebView.CoreWebView2.Navigate(lastUrl);
+                if (!lastUrl.IsNullOrEmpty())
+                    Browser.WebView.CoreWebView2.Navigate(lastUrl);
                 var message = BaseConfig<TranslationStrings>.Current.Completed.Replace("༷༘༣༣༠༂༭༡༩༱", ToolName);
                 AddLog(message, "", true);
                 ShowSuccessDialog(message, true);
