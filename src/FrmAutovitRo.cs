@@ -69,8 +69,8 @@ namespace Obsalin
                         lead.ExtId = idParts[2];
                         lead.ExtId = lead.ExtId.Split("", StringSplitOptions.None).First();
 
-                        var pf = Result.Datas.Where(x => x.ExtId == lead.ExtId).FirstOrDefault();
-                        if (pf != null)
+                        var duplicate = Result.Datas.Where(x => x.ExtId == lead.ExtId).FirstOrDefault();
+                        if (duplicate != null)
                         {
                             var log = string.Format("", step, lead.Url, BaseConfig<TranslationStrings>.Current.DuplicateData);
                             AddLog(log, "啀啧啯啦", true);
@@ -101,7 +101,7 @@ namespace Obsalin
                 var addressElement = await WebView2Helper.FindElementSafe(Driver, addressPath, true);
                 if (addressElement != null)
                 {
-                    var s13 = await addressElement.EvaluateFunctionAsync<string>(@"function () {
+                    var addressText = await addressElement.EvaluateFunctionAsync<string>(@"function () {
                                             const element = this;
 
                                             let text = element.innerText.replace(/\n/g, '');
@@ -119,11 +119,11 @@ namespace Obsalin
                                             return element.textContent;
                                         }", addressElement);
 
-                    lead.Address = s13;
-                    var s131 = s13.Split("ᐢᐯᐢ", StringSplitOptions.None).Last();
-                    lead.City = s131.Split("叴", StringSplitOptions.None).First().Split("ꠉ", StringSplitOptions.None).Last();
-                    var s134 = s131.Split("浃", StringSplitOptions.None).First().Split("쭍", StringSplitOptions.None).First();
-                    lead.Postal = string.Concat(s134.Where(char.IsDigit));
+                    lead.Address = addressText;
+                    var lastPart = addressText.Split("ᐢᐯᐢ", StringSplitOptions.None).Last();
+                    lead.City = lastPart.Split("叴", StringSplitOptions.None).First().Split("ꠉ", StringSplitOptions.None).Last();
+                    var postalPart = lastPart.Split("浃", StringSplitOptions.None).First().Split("쭍", StringSplitOptions.None).First();
+                    lead.Postal = string.Concat(postalPart.Where(char.IsDigit));
                     lead.Country = "Ⓕ⒆⒄⒈⒇⒀⒈";
                 }
 
@@ -134,10 +134,10 @@ namespace Obsalin
                 if (address2Path.IsNullOrEmpty())
                     address2Path = "";
 
-                var address = await WebView2Helper.FindElementSafe(Driver, address2Path, true);
-                if (address != null)
+                var address2Element = await WebView2Helper.FindElementSafe(Driver, address2Path, true);
+                if (address2Element != null)
                 {
-                    var parsedAddress = await address.EvaluateFunctionAsync<string>(@"function() { return this.innerText; }", address);
+                    var parsedAddress = await address2Element.EvaluateFunctionAsync<string>(@"function() { return this.innerText; }", address2Element);
 
                     lead.Address = parsedAddress;
                     var lastPart = parsedAddress.Split("斶斻斶", StringSplitOptions.None).Last();
@@ -153,10 +153,10 @@ namespace Obsalin
                 if (scrollPath.IsNullOrEmpty())
                     scrollPath = "";
 
-                var tc5 = await container.XPathAsync(scrollPath);
-                if (tc5.Length > 0)
+                var scrollElements = await container.XPathAsync(scrollPath);
+                if (scrollElements.Length > 0)
                 {
-                    await tc5.Last().EvaluateFunctionAsync(@"function() {
+                    await scrollElements.Last().EvaluateFunctionAsync(@"function() {
                                             const element = this;
                                             element.scrollTop = element.scrollHeight;
                                             element.scroll({ left: 0, top: element.scrollHeight, behavior: 'smooth' });
@@ -170,11 +170,11 @@ namespace Obsalin
                 if (phonePath.IsNullOrEmpty())
                     phonePath = "";
 
-                var tc3 = await container.XPathAsync(phonePath);
-                if (tc3.Length > 0)
+                var phoneElements = await container.XPathAsync(phonePath);
+                if (phoneElements.Length > 0)
                 {
-                    var s3 = tc3.First();
-                    lead.Phone = await s3.EvaluateFunctionAsync<string>(@"function () {
+                    var phoneElement = phoneElements.First();
+                    lead.Phone = await phoneElement.EvaluateFunctionAsync<string>(@"function () {
                                             const element = this;
 
                                             let text = element.innerText.replace(/\n/g, '');
@@ -190,7 +190,7 @@ namespace Obsalin
                                                 return text;
 
                                             return element.textContent;
-                                        }", s3);
+                                        }", phoneElement);
 
                     if (!string.IsNullOrEmpty(lead.Phone))
                     {
@@ -205,15 +205,15 @@ namespace Obsalin
                         lead.Phone = StringHelper.FormatPhone(lead.Phone, Session.Config.PhoneFormat, Session.Config.FilterPhoneInitial);
                 }
 
-                if (tc3.Length > 1)
+                if (phoneElements.Length > 1)
                 {
-                    var s3 = tc3[1];
-                    lead.Phone2 = await s3.EvaluateFunctionAsync<string>(@"function () {
+                    var phone2Element = phoneElements[1];
+                    lead.Phone2 = await phone2Element.EvaluateFunctionAsync<string>(@"function () {
                                             const element = this;
                                             if ('tel' == element.tagName.toLowerCase())
                                                 return element.innerText + element.innerHTML + element.outerHTML;
                                             return element.textContent;
-                                        }", s3);
+                                        }", phone2Element);
 
                     if (!string.IsNullOrEmpty(lead.Phone2))
                     {
@@ -247,8 +247,8 @@ namespace Obsalin
 
                 if (!string.IsNullOrEmpty(lead.ExtId))
                 {
-                    var it_ = Result.Datas.FirstOrDefault(x => x.ExtId == lead.ExtId);
-                    if (it_ != null)
+                    var duplicate = Result.Datas.FirstOrDefault(x => x.ExtId == lead.ExtId);
+                    if (duplicate != null)
                     {
                         var log = string.Format("", step, lead.Url, BaseConfig<TranslationStrings>.Current.DuplicateData);
                         AddLog(log, "\u0530ԗԟԖ", true);
