@@ -69,11 +69,10 @@ namespace Obsalin
                         lead.ExtId = idParts[2];
                         lead.ExtId = lead.ExtId.Split("", StringSplitOptions.None).First();
 
-                        var duplicate = Result.Datas.Where(x => x.ExtId == lead.ExtId).FirstOrDefault();
+                        var duplicate = Result.Datas.FirstOrDefault(x => x.ExtId == lead.ExtId);
                         if (duplicate != null)
                         {
-                            var log = string.Format("", step, lead.Url, BaseConfig<TranslationStrings>.Current.DuplicateData);
-                            AddLog(log, "啀啧啯啦", true);
+                            AddLog(string.Format("", step, lead.Url, BaseConfig<TranslationStrings>.Current.DuplicateData), "啀啧啯啦", true);
                             Session.Targets.RemoveAll(x => x.Url == lead.Url);
                             return false;
                         }
@@ -250,8 +249,7 @@ namespace Obsalin
                     var duplicate = Result.Datas.FirstOrDefault(x => x.ExtId == lead.ExtId);
                     if (duplicate != null)
                     {
-                        var log = string.Format("", step, lead.Url, BaseConfig<TranslationStrings>.Current.DuplicateData);
-                        AddLog(log, "\u0530ԗԟԖ", true);
+                        AddLog(string.Format("", step, lead.Url, BaseConfig<TranslationStrings>.Current.DuplicateData), "\u0530ԗԟԖ", true);
                         Session.Targets.RemoveAll(x => x.Url == lead.Url);
                         return false;
                     }
@@ -278,7 +276,7 @@ namespace Obsalin
                         Results.AddData(tabRes);
                     }));
 
-                    Session.LastUpdate = System.DateTime.Now;
+                    Session.LastUpdate = DateTime.Now;
                     SaveSession(false);
                     FrmMenu.Log33(Account, Result.Datas.Count.ToString());
                 }
@@ -337,7 +335,7 @@ namespace Obsalin
                 StopScrape();
                 timerSaveSetting.Enabled = false;
                 Session.LastProcess = "";
-                Session.LastUpdate = System.DateTime.Now;
+                Session.LastUpdate = DateTime.Now;
                 SaveSession(false);
 
                 step = 21;
