@@ -278,7 +278,7 @@ namespace Obsalin
 
                     Session.LastUpdate = DateTime.Now;
                     SaveSession(false);
-                    FrmMenu.Log33(Account, Result.Datas.Count.ToString());
+                    FrmMenu.LogResultCount(Account, Result.Datas.Count.ToString());
                 }
 
                 step = 17;

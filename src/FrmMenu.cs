@@ -5,9 +5,9 @@ namespace Obsalin
         /// <summary>
         /// Records the account's result count.
         /// </summary>
-        public static void Log33(string account, string count)
+        public static void LogResultCount(string account, string count)
         {
-            App.Debug(account + ": " + count, nameof(Log33));
+            App.Debug(account + ": " + count, nameof(LogResultCount));
         }
     }
 }
